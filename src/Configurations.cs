@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -73,10 +74,10 @@ namespace LANNOLIX.Configurations
         public List<ConfigurationEntry> buildProperties;
 
         /// <summary>
-        /// Reads back day precision only; setting parses with the current culture and throws
-        /// FormatException on text it cannot read.
+        /// Reads back day precision only, month first in every culture; setting parses with the
+        /// invariant culture and throws FormatException on text it cannot read.
         /// </summary>
-        public string buildDate { get => _buildDate.dateTime.ToString("MM/dd/yyyy"); set => _buildDate = DateTime.Parse(value); }
+        public string buildDate { get => _buildDate.dateTime.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture); set => _buildDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
 
         public Configurations()
         {

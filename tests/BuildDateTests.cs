@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Reflection;
 
 using LANNOLIX.Configurations;
+using Newtonsoft.Json;
 using Xunit;
 
 public class BuildDateTests
@@ -19,6 +20,10 @@ public class BuildDateTests
 
         Assert.Equal("03/05/2024", configurations.buildDate);
         Assert.Throws<FormatException>(() => configurations.buildDate = "not a date");
+
+        CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+        string saved = JsonConvert.SerializeObject(configurations);
+        Assert.Equal("03/05/2024", JsonConvert.DeserializeObject<Configurations>(saved).buildDate);
     }
 
     [Fact]
