@@ -49,17 +49,23 @@ namespace LANNOLIX.Configurations
             RestWorker restWorker = new RestWorker(endPoint, onComplete);
             yield return restWorker.Send();
 
-            if (restWorker.WasSuccessful())
+            try
             {
-                string json = restWorker.GetResponseBody();
-                // Strips a prefix that may appear in the response body; any text before it is
-                // kept.
-                if (json.IndexOf("Response Body = ") > -1) { json = json.Substring("Response Body = ".Length); }
-                _configurationsObject = ConfigurationsObject.CreateFromJson(json);
+                if (restWorker.WasSuccessful())
+                {
+                    string json = restWorker.GetResponseBody();
+                    // Strips a prefix that may appear in the response body; any text before it is
+                    // kept.
+                    if (json.IndexOf("Response Body = ") > -1) { json = json.Remove(json.IndexOf("Response Body = "), "Response Body = ".Length); }
+                    _configurationsObject = ConfigurationsObject.CreateFromJson(json);
+                }
             }
-
-            // Runs in both the success and the failure case.
-            restWorker.Handle();
+            finally
+            {
+                // Runs in both the success and the failure case, and before a malformed body's
+                // JsonException leaves the coroutine.
+                restWorker.Handle();
+            }
             yield break;
         }
     }

@@ -49,7 +49,8 @@ namespace LANNOLIX.NetworkSystem
 
         /// <summary>
         /// Coroutine that yields once a frame until the response is in. A status other than 2xx,
-        /// or a request that cannot be made, leaves WasSuccessful() false and throws nothing.
+        /// or a request that cannot be made or times out, leaves WasSuccessful() false and throws
+        /// nothing.
         /// </summary>
         public IEnumerator Send()
         {
@@ -69,7 +70,7 @@ namespace LANNOLIX.NetworkSystem
                     _successful = response.IsSuccessStatusCode;
                 }
             }
-            catch (Exception e) when (e is HttpRequestException || e is InvalidOperationException || e is UriFormatException)
+            catch (Exception e) when (e is HttpRequestException || e is InvalidOperationException || e is UriFormatException || e is TaskCanceledException)
             {
                 _successful = false;
             }
