@@ -148,15 +148,15 @@ namespace LANNOLIX.Configurations
         public string ToS3String()
         {
             DateTime dt = dateTime;
-            string d = (dt.Day < 10 ? "0" : "") + dt.Day.ToString();
-            string m = (dt.Month < 10 ? "0" : "") + dt.Month.ToString();
-            string Y = dt.Year + m + d;
+            string day = (dt.Day < 10 ? "0" : "") + dt.Day.ToString();
+            string month = (dt.Month < 10 ? "0" : "") + dt.Month.ToString();
+            string date = dt.Year + month + day;
 
             TimeSpan t = dt.TimeOfDay;
-            string h = (t.Hours < 10 ? "0" : "") + t.Hours.ToString();
-            string M = (t.Minutes < 10 ? "0" : "") + t.Minutes.ToString();
+            string hours = (t.Hours < 10 ? "0" : "") + t.Hours.ToString();
+            string minutes = (t.Minutes < 10 ? "0" : "") + t.Minutes.ToString();
 
-            return Y + "_" + h + M;
+            return date + "_" + hours + minutes;
         }
     }
 }
