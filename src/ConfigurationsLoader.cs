@@ -32,8 +32,7 @@ namespace LANNOLIX.Configurations
         /// </summary>
         public string GetConfigEndpoint(ServerEnv forEnvironment)
         {
-            string endPoint = _baseURL + "/" + forEnvironment.ToString().ToLower();
-            return endPoint;
+            return _baseURL + "/" + forEnvironment.ToString().ToLower();
         }
 
         /// <summary>

@@ -39,8 +39,7 @@ namespace LANNOLIX.Configurations
         /// </summary>
         public static ConfigurationsObject CreateFromJson(string fromJson)
         {
-            Configurations conf = JsonConvert.DeserializeObject<Configurations>(fromJson);
-            return Create(conf);
+            return Create(JsonConvert.DeserializeObject<Configurations>(fromJson));
         }
 
         public Configurations configurations { get => _configurations; set => _configurations = value; }
